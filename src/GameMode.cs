@@ -1,0 +1,5 @@
+public enum GameMode {
+	Normal = 0,
+	Speed = 1,
+	Survival = 2,
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public abstract class TriggerableAnimation : MonoBehaviour{
+	
+	public abstract void TriggerAnimation ();
+}
