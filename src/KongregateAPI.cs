@@ -31,7 +31,7 @@ public class KongregateAPI : MonoBehaviour {
 			"kongregate.services.addEventListener('login', function(){" +
 			"	var services = kongregate.services;" +
 			"	var params=[services.getUserId(), services.getUsername(), services.getGameAuthToken()].join('|');" +
-			"	kongregateUnitySupport.getUnityObject().SendMessage('MyUnityObject', 'OnKongregateUserSignedIn', params);" +
+			"	kongregateUnitySupport.getUnityObject().SendMessage('_KongAPI', 'OnKongregateUserSignedIn', params);" +
 			"});"
 		);
 	}

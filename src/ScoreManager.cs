@@ -64,13 +64,13 @@ public class ScoreManager : MonoBehaviour
 		}
 
 		// unlock new modes
-		if (curScore >= 7500 && gameModeManager.curGameMode == GameMode.Casual)
+		if (curScore >= 7500 && gameModeManager.curGameMode == GameMode.Normal)
 		{
-			PlayerPrefs.SetInt("GameModeUnlocked" + ((int)GameMode.Balance).ToString(), 1);
+			PlayerPrefs.SetInt("GameModeUnlocked" + ((int)GameMode.Speed).ToString(), 1);
 		}
 		if (curScore >= 50000 && gameModeManager.curGameMode == GameMode.Speed)
 		{
-			PlayerPrefs.SetInt("GameModeUnlocked" + ((int)GameMode.Pocket).ToString(), 1);
+			PlayerPrefs.SetInt("GameModeUnlocked" + ((int)GameMode.Survival).ToString(), 1);
 		}
 	}
 }
