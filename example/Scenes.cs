@@ -151,7 +151,7 @@ public static class Scenes
 			tile.transform.localPosition = new Vector3(i - 1.5f, 0);
 			tile.AddComponent<Renderer>();
 			var trigger = tile.AddComponent<DistanceBasedAnimationTrigger>();
-			trigger.distanceMultiplier = 0.5f;
+			trigger.distanceMultiplier = 1;
 			trigger.delayBetween = 3;
 			tile.AddComponent<AnimateHighlightFlash>();
 		}
