@@ -170,11 +170,11 @@ public static class Scenes
 		for (int mode = 0; mode < 3; mode++)
 		{
 			int chosen = mode;
-			var button = MenuButton(modeButtons[mode], modePanel, button =>
+			var button = MenuButton(modeButtons[mode], modePanel, go =>
 			{
-				button.GetComponent<SetGameMode>().DoSetGameMode(chosen);
+				go.GetComponent<SetGameMode>().DoSetGameMode(chosen);
 				dismiss.DoDismiss();
-				button.GetComponent<LoadScene>().DoLoadScene(0.5f);
+				go.GetComponent<LoadScene>().DoLoadScene(0.5f);
 			});
 			button.AddComponent<SetGameMode>();
 			button.AddComponent<LoadScene>().sceneToLoad = "GameScene";
@@ -182,8 +182,8 @@ public static class Scenes
 			{
 				button.AddComponent<GameModeButtonLock>().gameMode = (GameMode)mode;
 				Obj("Lock", button);
+				Label("New", button, "New!").gameObject.AddComponent<ModeUnlockedNotification>().gameMode = (GameMode)mode;
 			}
-			Label("New", button, "New!").gameObject.AddComponent<ModeUnlockedNotification>().gameMode = (GameMode)mode;
 		}
 		MenuButton("OptionsButton", modePanel, go => { modePanel.GetComponent<MainMenuSubStateManager>().Off(); optionsPanel.GetComponent<MainMenuSubStateManager>().On(); });
 		MenuButton("BackButton", optionsPanel, go => { optionsPanel.GetComponent<MainMenuSubStateManager>().Off(); modePanel.GetComponent<MainMenuSubStateManager>().On(); });

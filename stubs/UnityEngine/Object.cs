@@ -157,7 +157,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Coroutine
+	class Coroutine
 	{
 		internal IEnumerator body;
 		int frame;
