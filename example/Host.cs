@@ -101,12 +101,15 @@ public static class Host
 	static IEnumerable<GameObject> Active(GameObject go) =>
 		new[] { go }.Concat(go.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).SelectMany(t => Active(t.gameObject)));
 
-	public static GameObject Find(string name) => PlayerLoop.Roots().SelectMany(Active).FirstOrDefault(o => o.name == name);
+	// the active objects, depth first
+	static IEnumerable<GameObject> Shown() => PlayerLoop.Roots().SelectMany(Active);
+
+	public static GameObject Find(string name) => Shown().FirstOrDefault(o => o.name == name);
 
 	// the control is pointed at, then clicked
 	static void Press(string name)
 	{
-		var go = PlayerLoop.Roots().SelectMany(Active).FirstOrDefault(o => o.name == name && (o.GetComponent<Button>() || o.GetComponent<Toggle>()));
+		var go = Shown().FirstOrDefault(o => o.name == name && (o.GetComponent<Button>() || o.GetComponent<Toggle>()));
 		var button = go ? go.GetComponent<Button>() : null;
 		if (!go || button && !button.enabled)
 		{
