@@ -164,8 +164,21 @@ public static class Scenes
 		var music = Obj("Music");
 		Sound("MenuMusic", music).gameObject.AddComponent<FadeInAudio>();
 
-		var modePanel = Panel("ModePanel", menu, swoosh, true);
+		// the options first, so the saved mutes apply before the mode panel's swoosh plays
 		var optionsPanel = Panel("OptionsPanel", menu, swoosh, false);
+		var musicToggle = MenuToggle("MusicToggle", optionsPanel, go => go.GetComponent<MusicMuteButton>().ToggleMute());
+		var musicMute = musicToggle.gameObject.AddComponent<MusicMuteButton>();
+		musicMute.musicRoot = music;
+		musicMute.toggle = musicToggle;
+		var sfxToggle = MenuToggle("SFXToggle", optionsPanel, go => go.GetComponent<SFXMuteButton>().ToggleMute());
+		var sfxMute = sfxToggle.gameObject.AddComponent<SFXMuteButton>();
+		sfxMute.sfxRoot = sfx;
+		sfxMute.toggle = sfxToggle;
+		var bgToggle = MenuToggle("BGToggle", optionsPanel, go => go.GetComponent<ColoredBGToggle>().ToggleBG());
+		var coloredBG = bgToggle.gameObject.AddComponent<ColoredBGToggle>();
+		coloredBG.bgGameObject = background;
+		coloredBG.toggle = bgToggle;
+		var modePanel = Panel("ModePanel", menu, swoosh, true);
 		string[] modeButtons = { "NormalButton", "SpeedButton", "SurvivalButton" };
 		for (int mode = 0; mode < 3; mode++)
 		{
@@ -187,19 +200,6 @@ public static class Scenes
 		}
 		MenuButton("OptionsButton", modePanel, go => { modePanel.GetComponent<MainMenuSubStateManager>().Off(); optionsPanel.GetComponent<MainMenuSubStateManager>().On(); });
 		MenuButton("BackButton", optionsPanel, go => { optionsPanel.GetComponent<MainMenuSubStateManager>().Off(); modePanel.GetComponent<MainMenuSubStateManager>().On(); });
-
-		var musicToggle = MenuToggle("MusicToggle", optionsPanel, go => go.GetComponent<MusicMuteButton>().ToggleMute());
-		var musicMute = musicToggle.gameObject.AddComponent<MusicMuteButton>();
-		musicMute.musicRoot = music;
-		musicMute.toggle = musicToggle;
-		var sfxToggle = MenuToggle("SFXToggle", optionsPanel, go => go.GetComponent<SFXMuteButton>().ToggleMute());
-		var sfxMute = sfxToggle.gameObject.AddComponent<SFXMuteButton>();
-		sfxMute.sfxRoot = sfx;
-		sfxMute.toggle = sfxToggle;
-		var bgToggle = MenuToggle("BGToggle", optionsPanel, go => go.GetComponent<ColoredBGToggle>().ToggleBG());
-		var coloredBG = bgToggle.gameObject.AddComponent<ColoredBGToggle>();
-		coloredBG.bgGameObject = background;
-		coloredBG.toggle = bgToggle;
 
 		MenuButton("MoreGamesButton", menu, go => go.GetComponent<MoreGamesLink>().GotoLink()).AddComponent<MoreGamesLink>();
 		var googlePlayButton = MenuButton("GooglePlayButton", menu, go => go.GetComponent<GooglePlayLink>().GotoLink());

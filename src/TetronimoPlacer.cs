@@ -108,6 +108,7 @@ public class TetronimoPlacer : MonoBehaviour {
 			curPiece.transform.localPosition = localPos;
 			curPiece.transform.localRotation = rot;
 			curPiece.Tick(curPiecePos);
+			grid.DidRotate();
 			grid.SetNoMoves(curPiece.CanFitOnGrid(grid));
 		}
 	}
@@ -121,6 +122,7 @@ public class TetronimoPlacer : MonoBehaviour {
 		curPiece = Instantiate (tetronimoPrefabs [picker.nextPiece], curPiecePos, Quaternion.identity) as Tetronimo;
 		curPiece.transform.parent = transform;
 		curPiece.Tick(curPiecePos);
+		grid.DidRotate();
 		picker.SetNext();
 		
 		grid.SetNoMoves(curPiece.CanFitOnGrid(grid));

@@ -66,9 +66,14 @@ public class JobTests : GameTest
 		Run("point 3 2", "wait", "point 3 6", "wait 0.1");
 		Assert.True(placer.isPieceMakingLine);
 		Assert.True(Cell(0, 6).isLinePreview && !Cell(0, 5).isLinePreview);
-		Run("click");
+		// each new piece at the same spot gets its own preview: pocketed, swapped back, placed
+		Run("key Space", "wait");
+		Assert.False(placer.isPieceMakingLine || Cell(0, 6).isLinePreview);
+		Run("key Space", "wait", "click");
 		Assert.DoesNotContain("sound PiecePlaced\n", Output);
 		Assert.Contains("sound LineClearSingle", Output);
+		Run("click");
+		Assert.Contains("sound PiecePlaced\n", Output);
 	}
 
 	[Fact]
@@ -330,8 +335,10 @@ public class JobTests : GameTest
 		Assert.Null(Find("Music"));
 		Assert.Null(Find("SFX"));
 		Assert.Null(Find("Background"));
+		int before = Output.Length;
 		Start("--prefs", prefs);
 		Run("wait 2.2");
+		Assert.DoesNotContain("sound", Output.Substring(before));
 		Assert.Null(Find("Music"));
 		Assert.Null(Find("Background"));
 		Assert.False(Find("SFXToggle").GetComponent<Toggle>().isOn);
