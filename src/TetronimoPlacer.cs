@@ -60,6 +60,7 @@ public class TetronimoPlacer : MonoBehaviour {
 		if (Application.isMobilePlatform){
 			mobileInput = true;
 			curPiecePos = grid.transform.TransformPoint(new Vector3(grid.gridX/2f, -grid.gridY/2f, 0));
+			curPiecePosNotSnapped = curPiecePos;
 		}
 
 		piecePlaced += handlePiecePlaced;
@@ -221,7 +222,7 @@ public class TetronimoPlacer : MonoBehaviour {
 					clipPiecePlaced.Play();
 				}
 			} else {
-				if (!EventSystem.current.IsPointerOverGameObject() && clipPiecePlaced.isActiveAndEnabled){
+				if (!EventSystem.current.IsPointerOverGameObject() && clipPiecePlacedInvalid.isActiveAndEnabled){
 					clipPiecePlacedInvalid.Play();
 				}
 			}

@@ -269,7 +269,7 @@ public class JobTests : GameTest
 		Run("wait");
 		var start = placer.curPiece.transform.localPosition;
 		Run("drag 20 -10", "wait");
-		Assert.Equal(start + new Vector3(1, 0), placer.curPiece.transform.localPosition);
+		Assert.Equal(start + new Vector3(1, -1), placer.curPiece.transform.localPosition);
 		var piece = PieceCells();
 		Run("point 0 7", "click");
 		Assert.NotEqual(piece.OrderBy(p => p), PieceCells().OrderBy(p => p));
