@@ -11,7 +11,7 @@ public class BoxCollider2DRaycastFilter : MonoBehaviour, ICanvasRaycastFilter {
 
     void Start()
     {
-        _boxCollider = this.gameObject.GetComponent<BoxCollider2D>() as BoxCollider2D;
+        _boxCollider = this.gameObject.GetComponent<BoxCollider2D>();
     }
 
     public bool IsRaycastLocationValid(Vector2 point, Camera eventCamera)

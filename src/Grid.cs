@@ -280,7 +280,7 @@ public class Grid : MonoBehaviour
 		{
 			if (cell.transform.localPosition.x == 0)
 			{
-				var lineClearEffect 				= Instantiate(lineClearFXPrefab, cell.transform.position, Quaternion.identity) as GameObject;
+				var lineClearEffect 				= Instantiate(lineClearFXPrefab, cell.transform.position, Quaternion.identity);
 				lineClearEffect.GetComponent<LineClearEffect>().distance = gridX;
 			}
 
@@ -292,7 +292,7 @@ public class Grid : MonoBehaviour
 		{
 			if (cell.transform.localPosition.y == 0)
 			{
-				var lineClearEffect = Instantiate(lineClearFXPrefab, cell.transform.position, Quaternion.Euler(0,0,-90)) as GameObject;
+				var lineClearEffect = Instantiate(lineClearFXPrefab, cell.transform.position, Quaternion.Euler(0,0,-90));
 				lineClearEffect.GetComponent<LineClearEffect>().distance = gridY;
 			}
 

@@ -18,7 +18,7 @@ public class MainMenuSubStateManager : MonoBehaviour {
 
     void Start()
     {
-        _animator = this.gameObject.GetComponent<Animator>() as Animator;
+        _animator = this.gameObject.GetComponent<Animator>();
 
         if (defaultOn)
             On();

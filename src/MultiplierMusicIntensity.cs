@@ -29,6 +29,6 @@ public class MultiplierMusicIntensity : MonoBehaviour {
             return;
 
         // With the defaults 5 and 25, a combo of 15 gives volume 0.5.
-        audioSource.volume = Mathf.InverseLerp((float)minMultiplierVolume, (float)maxMultiplierVolume, (float)timerCircle.curCombo);
+        audioSource.volume = Mathf.InverseLerp(minMultiplierVolume, maxMultiplierVolume, timerCircle.curCombo);
 	}
 }

@@ -15,7 +15,7 @@ public class PauseManager : MonoBehaviour {
 
     void Start()
     {
-        _animator = this.gameObject.GetComponent<Animator>() as Animator;
+        _animator = this.gameObject.GetComponent<Animator>();
     }
 
     public void EndGame()

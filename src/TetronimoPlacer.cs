@@ -104,7 +104,7 @@ public class TetronimoPlacer : MonoBehaviour {
 			InstantiateNext();
 		} else {
 			curPieceIndex = i;
-			curPiece = Instantiate(tetronimoPrefabs[i], localPos, rot) as Tetronimo;
+			curPiece = Instantiate(tetronimoPrefabs[i], localPos, rot);
 			curPiece.transform.parent = transform;
 			curPiece.transform.localPosition = localPos;
 			curPiece.transform.localRotation = rot;
@@ -120,7 +120,7 @@ public class TetronimoPlacer : MonoBehaviour {
 	
 	void InstantiateNext() {
 		curPieceIndex = picker.nextPiece;
-		curPiece = Instantiate (tetronimoPrefabs [picker.nextPiece], curPiecePos, Quaternion.identity) as Tetronimo;
+		curPiece = Instantiate (tetronimoPrefabs [picker.nextPiece], curPiecePos, Quaternion.identity);
 		curPiece.transform.parent = transform;
 		curPiece.Tick(curPiecePos);
 		grid.DidRotate();
