@@ -60,7 +60,7 @@ public class Grid : MonoBehaviour
 	}
 
 
-    public void SetAllGridCellsRed ()
+    public void SetAllGridCellsFaded ()
     {
         foreach (GridCell cell in allGridCells)
         {
@@ -95,9 +95,9 @@ public class Grid : MonoBehaviour
 			cell.isLinePreview = false;
 		}
 		
-		var hLines = new List<GridCell>();
+		var vLines = new List<GridCell>();
 
-		// try making a horizontal line
+		// try making a vertical line
 		for (int x = 0; x < gridX; x++)
 		{
 			var previewLine = new List<GridCell>();
@@ -121,11 +121,11 @@ public class Grid : MonoBehaviour
 
 			foreach (GridCell cell in previewLine)
 			{
-				hLines.Add(cell);
+				vLines.Add(cell);
 			}
 		}
 		
-		var vLines = new List<GridCell>();
+		var hLines = new List<GridCell>();
 
 		// try downwards 
 		for (var y = 0; y > -gridY; y--)
@@ -150,14 +150,8 @@ public class Grid : MonoBehaviour
 
 			foreach (GridCell cell in previewLine)
 			{
-				vLines.Add(cell);
+				hLines.Add(cell);
 			}
-		}
-
-
-		foreach (GridCell cell in vLines)
-		{
-			cell.isLinePreview = true;
 		}
 
 
@@ -167,7 +161,13 @@ public class Grid : MonoBehaviour
 		}
 
 
-		if (vLines.Count > 0 || hLines.Count > 0)
+		foreach (GridCell cell in vLines)
+		{
+			cell.isLinePreview = true;
+		}
+
+
+		if (hLines.Count > 0 || vLines.Count > 0)
 		{
 			placer.isPieceMakingLine = true;
 		}
@@ -184,7 +184,7 @@ public class Grid : MonoBehaviour
 		var clH = new List<GridCell>();
 		var clV = new List<GridCell>();
 		
-		// try making a horizontal line
+		// try making a vertical line
 		for (int x = 0; x < gridX; x++)
 		{
 			var line = new List<GridCell>();
@@ -360,9 +360,7 @@ public class Grid : MonoBehaviour
 		{
 			return false;
 		}
-		var cell = col.transform.parent.gameObject.GetComponent<Tetronimo>();
-
-		return cell.GetIsValid();
+		return col.transform.parent.gameObject.GetComponent<Tetronimo>().GetIsValid();
 	}
 
 	public GridCell GetCellAt (int x, int y)

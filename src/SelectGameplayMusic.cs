@@ -13,19 +13,19 @@ public class SelectGameplayMusic : MonoBehaviour {
 
 	void Start () {
 
-        GameModeManager gme = FindObjectOfType<GameModeManager>();
+        GameModeManager gameModeManager = FindObjectOfType<GameModeManager>();
 
-        if (gme.curGameMode == GameMode.Normal)
+        if (gameModeManager.curGameMode == GameMode.Normal)
         {
             normalMusic.SetActive(true);
         }
 
-        if (gme.curGameMode == GameMode.Speed)
+        if (gameModeManager.curGameMode == GameMode.Speed)
         {
             multiplierMusic.SetActive(true);
         }
 
-        if (gme.curGameMode == GameMode.Survival)
+        if (gameModeManager.curGameMode == GameMode.Survival)
         {
             survivalMusic.SetActive(true);
         }

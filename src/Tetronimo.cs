@@ -24,7 +24,7 @@ public class Tetronimo : MonoBehaviour
 
     public bool CanFitOnGrid (Grid grid)
     {
-        grid.SetAllGridCellsRed();
+        grid.SetAllGridCellsFaded();
         foreach (TetronimoCell cell in childCells)
         {
 	        cell.GetComponent<Collider2D>().enabled = false;

@@ -74,10 +74,10 @@ public class TetronimoPlacer : MonoBehaviour {
 		if (numMoves < 5){ return; } 
 		if (numMoves % 3 != 0){ return; }
 		
-		float moreMimumumMulti = .1f;
-		float numMovedOverFPM = numMoves / 150f; 
+		float minimumLockChance = .1f;
+		float lockChanceFromMoves = numMoves / 150f; 
 	
-		if (Random.value > Mathf.Clamp01(numMovedOverFPM + moreMimumumMulti)){ return; }
+		if (Random.value > Mathf.Clamp01(lockChanceFromMoves + minimumLockChance)){ return; }
 		
 		grid.LockRandomEmpty();
 		
