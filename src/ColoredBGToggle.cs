@@ -18,7 +18,7 @@ public class ColoredBGToggle : MonoBehaviour {
     {
 
         // A missing key reads as 0, so the background starts shown.
-        bgOff = PlayerPrefs.GetInt("ColoredBGOff", 0) == 1 ? true : false;
+        bgOff = PlayerPrefs.GetInt("ColoredBGOff", 0) == 1;
 
         DoBGToggle();
     }

@@ -175,8 +175,7 @@ public class GridCell : MonoBehaviour
 			{
 				// pick a color
 				var pingPongedLinePreviewTime = Mathf.PingPong(linePreviewTime, 1);
-				var col = Color.Lerp(fillCol + new Color(0.2f, 0.2f, 0.2f, 0), new Color(1,1,1,fillCol.a), pingPongedLinePreviewTime);
-				fillSprite.color = col;
+				fillSprite.color = Color.Lerp(fillCol + new Color(0.2f, 0.2f, 0.2f, 0), new Color(1,1,1,fillCol.a), pingPongedLinePreviewTime);
 			}
 			
 		}

@@ -25,7 +25,7 @@ public class MultiplierMusicIntensity : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        if (gameOverManager.isGamePlaying != true)
+        if (!gameOverManager.isGamePlaying)
             return;
 
         // With the defaults 5 and 25, a combo of 15 gives volume 0.5.

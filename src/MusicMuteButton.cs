@@ -16,7 +16,7 @@ public class MusicMuteButton : MonoBehaviour {
 
     void Start()
     {
-        muteMusic = PlayerPrefs.GetInt("MuteMusic", 0) == 1 ? true : false;
+        muteMusic = PlayerPrefs.GetInt("MuteMusic", 0) == 1;
 
         DoMusicMuting();
     }

@@ -16,7 +16,7 @@ public class SFXMuteButton : MonoBehaviour {
 
     void Start()
     {
-        muteSFX = PlayerPrefs.GetInt("MuteSFX", 0) == 1 ? true : false;
+        muteSFX = PlayerPrefs.GetInt("MuteSFX", 0) == 1;
 
         DoSFXMuting();
     }
