@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The rules the jobs rest on, and their edges.
+// The rules play rests on, and their edges.
 public class RuleTests : GameTest
 {
 	[Fact]

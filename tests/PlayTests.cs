@@ -5,8 +5,8 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// One test a job, driven as a player drives the start.
-public class JobTests : GameTest
+// What a player does, driven as a player drives the start.
+public class PlayTests : GameTest
 {
 	[Fact]
 	public void PlacePiece()
